@@ -15,7 +15,7 @@ namespace PxSNP
         public static void Run(string[] souboryVstupnichGenotypu, string cestaKeSlozceVystupu)
         {
             ConsoleUtils.NastavVystupniSoubor(cestaKeSlozceVystupu, "prehled_o_cipech_vypis.txt");
-            ConsoleUtils.ZapisRadek("Spoustim podprogram Seznamy SNP");
+            ConsoleUtils.ZapisRadek("Spoustim podprogram Prehled o cipech");
 
             var prehled = new Dictionary<string, PrehledOCipu>();
 
