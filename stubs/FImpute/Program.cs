@@ -3,6 +3,7 @@
 // writes <output_folder>/genotypes_imp.txt: every animal over the whole map, each position without
 // a call filled with the genotype called most often at that SNP over all animals.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -20,15 +21,12 @@ namespace FImpute
 
             // snp_info_file: SNP_ID, Chr, Pos, Chip1, Chip2, ...; ChipN is the SNP's 1-based place
             // in chip N's call string, 0 where chip N lacks it.
-            int[][] mapa = File.ReadLines(parametry["snp_info_file"]).Skip(1)
-                .Where(radek => radek.Trim() != "")
-                .Select(radek => Rozdel(radek).Skip(3).Select(int.Parse).ToArray())
+            int[][] mapa = NactiRadky(parametry["snp_info_file"])
+                .Select(radek => radek.Skip(3).Select(int.Parse).ToArray())
                 .ToArray();
 
             // genotype_file: ID, chip, call string; each animal is laid out over the whole map.
-            var zvirata = File.ReadLines(parametry["genotype_file"]).Skip(1)
-                .Where(radek => radek.Trim() != "")
-                .Select(Rozdel)
+            var zvirata = NactiRadky(parametry["genotype_file"])
                 .Select(radek => (id: radek[0], chip: radek[1], call: RozlozNaMapu(radek[2], int.Parse(radek[1]), mapa)))
                 .ToArray();
 
@@ -49,9 +47,14 @@ namespace FImpute
             return mapa.Select(snp => snp[chip - 1] > 0 ? call[snp[chip - 1] - 1] : '5').ToArray();
         }
 
-        private static string[] Rozdel(string radek)
+        /// <summary>
+        /// The rows after the header line, split on spaces and tabs; blank lines are skipped.
+        /// </summary>
+        private static IEnumerable<string[]> NactiRadky(string soubor)
         {
-            return radek.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+            return File.ReadLines(soubor).Skip(1)
+                .Select(radek => radek.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries))
+                .Where(radek => radek.Length > 0);
         }
     }
 }
