@@ -56,15 +56,16 @@ namespace Testy
             Assert.All(korelaceJedincu[1].Split('\t'), korelace => Assert.Equal(1.0, double.Parse(korelace), 9));
         }
 
-        private void Promaz(string souborReferencniPopulace, int[] poctyReferencnichZvirat, string souborSnpKeSmazani)
+        private void Promaz(string souborReferencniPopulace, int[] procentaReferencniPopulace, int[] poctyReferencnichZvirat, string souborSnpKeSmazani)
             => NahodnePromazavani.Proved(Zapis("genotyp.txt", GenotypZpxSNP), Zapis("celkovySeznamSNP.txt", Mapa("1", "0", "2", "0", "3", "4", "5", "0", "6", "7")),
                 Cesta("IndexRef_{0}.txt"), Cesta("IndexSNP_{0}.txt"), Cesta("genotyp_{0}_{1}.txt"),
-                souborReferencniPopulace, null, poctyReferencnichZvirat, souborSnpKeSmazani, null);
+                souborReferencniPopulace, procentaReferencniPopulace, poctyReferencnichZvirat, souborSnpKeSmazani, null);
 
         [Fact]
         public void SnpZeSouboruPrepiseNa5MimoReferencniZvirata()
         {
-            Promaz(null, new[] { 1 }, Zapis("snp.txt", "9\n0\n4\n"));
+            // Counts win over percentages given beside them, in the choice and in the file names.
+            Promaz(null, new[] { 50, 25 }, new[] { 1 }, Zapis("snp.txt", "9\n0\n4\n"));
 
             int reference = Assert.Single(NactiIndexy(Cesta("IndexRef_1.txt")));
             Assert.Equal(new[] { 0, 4, 9 }, NactiIndexy(Cesta("IndexSNP_FromFile.txt")));
@@ -76,7 +77,7 @@ namespace Testy
         [Fact]
         public void CelaSkupinaOdstraniSnpChybejiciNaCipu2()
         {
-            Promaz(Zapis("reference.txt", "Z3\n"), null, null);
+            Promaz(Zapis("reference.txt", "Z3\n"), null, null, null);
 
             Assert.Equal(new[] { 2 }, NactiIndexy(Cesta("IndexRef_FromFile.txt")));
             Assert.Equal(new[] { 1, 3, 7 }, NactiIndexy(Cesta("IndexSNP_FromFile.txt")));

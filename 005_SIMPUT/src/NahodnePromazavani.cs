@@ -39,7 +39,7 @@ namespace SIMPUT
             VyberNahodnychPrvku vyberNahodnychPrvku = new VyberNahodnychPrvku(seed);
 
             // With no percentages or counts there is a single reference set, read from the file.
-            HashSet<int>[] indexyReferencnichZvirat = new HashSet<int>[procentaReferencniPopulace?.Length ?? poctyReferencnichZvirat?.Length ?? 1];
+            HashSet<int>[] indexyReferencnichZvirat = new HashSet<int>[poctyReferencnichZvirat?.Length ?? procentaReferencniPopulace?.Length ?? 1];
             // When no percentages are given, one SNP set is built, either from the file or from
             // the whole-group list.
             HashSet<int>[] indexyPromazanychSnp = new HashSet<int>[procentaSnpKeSmazani?.Length ?? 1];
@@ -51,7 +51,7 @@ namespace SIMPUT
 
                 // Random sets are drawn anew on each call, so repeated runs differ unless a seed
                 // is passed.
-                int[] indexyReference = ZiskejReferencniSkupinu(puvodniGenotyp, vyberNahodnychPrvku, souborReferencniPopulace, procentaReferencniPopulace?[i], poctyReferencnichZvirat?[i]);
+                int[] indexyReference = ZiskejReferencniSkupinu(puvodniGenotyp, vyberNahodnychPrvku, souborReferencniPopulace, poctyReferencnichZvirat == null ? procentaReferencniPopulace?[i] : null, poctyReferencnichZvirat?[i]);
                 indexyReferencnichZvirat[i] = new HashSet<int>(indexyReference);
 
                 string[] indexyZvirat = indexyReference
@@ -64,7 +64,7 @@ namespace SIMPUT
                 File.WriteAllLines(
                     String.Format(
                         sablonaCestyIndexRef,
-                        ZiskejCastCesty(procentaReferencniPopulace ?? poctyReferencnichZvirat, i)),
+                        ZiskejCastCesty(poctyReferencnichZvirat ?? procentaReferencniPopulace, i)),
                     indexyZvirat);
 
             }
@@ -106,7 +106,7 @@ namespace SIMPUT
 
                     string upravenaCesta = String.Format(
                         sablonaCestyGenotypu,
-                        ZiskejCastCesty(procentaReferencniPopulace ?? poctyReferencnichZvirat, i),
+                        ZiskejCastCesty(poctyReferencnichZvirat ?? procentaReferencniPopulace, i),
                         ZiskejCastCesty(procentaSnpKeSmazani, j));
 
                     upravenyGenotyp.ZapisDoSouboru(upravenaCesta);
