@@ -32,7 +32,7 @@ namespace Testy
 
             ProgramPxSNP.Run(ZapisParametry(false));
 
-            Assert.Equal("Nazev cipu\tPocet SNP\tPocet zvirat\nContentChipA.bpm\t6\t2\nContentChipB.bpm\t3\t1\n", Precti("vystup", "prehled_o_cipech.txt"));
+            Assert.Equal("Nazev cipu\tPocet SNP\tPocet zvirat\nChipA.bpm\t6\t2\nChipB.bpm\t3\t1\n", Precti("vystup", "prehled_o_cipech.txt"));
             Assert.Equal(new[] { "s1\t1\t100", "s2\t1\t200", "s3\t2\t50", "s4\tX\t10", "s6\t3\t70", "s7\t3\t70" },
                 File.ReadAllLines(Cesta("vystup", "seznam_snp.txt")).Skip(1).OrderBy(radek => radek));
             Assert.Equal("SNP_ID\tChr\tPos\tChip1\tChip2\ns6\t3\t70\t4\t0\ns7\t3\t70\t5\t0\n", Precti("vystup", "problemoveSNP.txt"));
@@ -49,7 +49,7 @@ namespace Testy
 
             ProgramPxSNP.Run(ZapisParametry(true));
 
-            Assert.Equal("Nazev cipu\tPocet SNP\tPocet zvirat\nContentChipA.bpm\t6\t2\n", Precti("vystup", "prehled_o_cipech.txt"));
+            Assert.Equal("Nazev cipu\tPocet SNP\tPocet zvirat\nChipA.bpm\t6\t2\n", Precti("vystup", "prehled_o_cipech.txt"));
         }
     }
 }

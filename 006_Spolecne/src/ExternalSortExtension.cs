@@ -77,34 +77,44 @@ namespace Spolecne
 				firstSegment = false;
 			}
 
-			// Používám řazenou haldu, uvnitř buňka obsahoují podle jakého kritéria se mají řadit, uvnitř každé buňky je zase soubor buněk daného segmentu.
-			var sortedHeap = new C5.IntervalHeap<KeyValuePair<SegmentFileHelper, TSource>>(segments.Count, comparer);
-			foreach (SegmentFileHelper segment in segments)
+			try
 			{
-				// Each segment file holds at least one line because batches are never empty, so
-				// this first MoveNext is not checked.
-				segment.Enumerator.MoveNext();
-				sortedHeap.Add(FileToMMAndValue.Invoke(segment));
-			}
-			
-			while (sortedHeap.Any())
-			{
-				// The smallest head across all segments is emitted next, then replaced by the next
-				// line from the same file.
-				KeyValuePair<SegmentFileHelper, TSource> keyValue = sortedHeap.DeleteMin();
-				yield return keyValue.Value;
-
-				SegmentFileHelper segment = keyValue.Key;
-				if (segment.Enumerator.MoveNext())
+				// Používám řazenou haldu, uvnitř buňka obsahoují podle jakého kritéria se mají řadit, uvnitř každé buňky je zase soubor buněk daného segmentu.
+				var sortedHeap = new C5.IntervalHeap<KeyValuePair<SegmentFileHelper, TSource>>(segments.Count, comparer);
+				foreach (SegmentFileHelper segment in segments)
 				{
+					// Each segment file holds at least one line because batches are never empty, so
+					// this first MoveNext is not checked.
+					segment.Enumerator.MoveNext();
 					sortedHeap.Add(FileToMMAndValue.Invoke(segment));
 				}
-				else
+			
+				while (sortedHeap.Any())
 				{
-					// An exhausted segment closes its reader and deletes its temp file. Files of a
-					// merge that is abandoned early stay on disk.
+					// The smallest head across all segments is emitted next, then replaced by the next
+					// line from the same file.
+					KeyValuePair<SegmentFileHelper, TSource> keyValue = sortedHeap.DeleteMin();
+					yield return keyValue.Value;
+
+					SegmentFileHelper segment = keyValue.Key;
+					if (segment.Enumerator.MoveNext())
+					{
+						sortedHeap.Add(FileToMMAndValue.Invoke(segment));
+					}
+					else
+					{
+						// An exhausted segment closes its reader and deletes its temp file; the rest are
+						// cleaned up in finally when the merge is abandoned early or fails.
+						segment.CleanUp();
+						segments.Remove(segment);
+					}
+				}
+			}
+			finally
+			{
+				foreach (SegmentFileHelper segment in segments)
+				{
 					segment.CleanUp();
-					segments.Remove(segment);
 				}
 			}
 		}

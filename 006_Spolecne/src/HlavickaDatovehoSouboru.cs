@@ -32,9 +32,8 @@ namespace Spolecne
 			string radekSNazvemCipu = Radky.FirstOrDefault(radek => radek.StartsWith("Content"));
 			if (radekSNazvemCipu != null)
 			{
-				// Removes all whitespace and commas from the whole Content line, so the label
-				// stays glued to the name.
-				NazevCipu = new string(radekSNazvemCipu.Where(znak => !char.IsWhiteSpace(znak) && znak != ',').ToArray());
+				// Removes the Content label and all whitespace and commas, leaving only the name.
+				NazevCipu = new string(radekSNazvemCipu["Content".Length..].Where(znak => !char.IsWhiteSpace(znak) && znak != ',').ToArray());
 			}
 		}
 

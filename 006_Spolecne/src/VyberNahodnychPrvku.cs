@@ -15,7 +15,7 @@ namespace Spolecne
         public int[] VyberProcento<T>(T[] prvky, int procentoPrvku)
         {
             // The count is rounded down, e.g. 15 items at 10 percent gives 1.
-            var pocetPrvku = (int) ((prvky.Length / 100.0) * procentoPrvku);
+            var pocetPrvku = prvky.Length * procentoPrvku / 100;
             return VyberPocet(prvky, pocetPrvku);
         }
 

@@ -30,10 +30,8 @@ namespace TrideniCipu
                 // Shows the path relative to the input folder, with a counter starting at zero.
                 Console.WriteLine($"Prochazim soubor ({i} / {soubory.Length}) {cesta[p.CestaDoSlozkyVstupu.Length..]}");
                 var hlavicka = new HlavickaDatovehoSouboru(cesta);
-                // A chip name in the header is expected to start with "Content", which is cut off;
-                // a missing name gives the folder "BezNazvuCipu". A value shorter than that prefix
-                // throws.
-                string nazevCipu = hlavicka.NazevCipu?["Content".Length..] ?? "BezNazvuCipu";
+                // A missing chip name gives the folder "BezNazvuCipu".
+                string nazevCipu = hlavicka.NazevCipu ?? "BezNazvuCipu";
                 if (statistika.ContainsKey(nazevCipu))
                     statistika[nazevCipu] += 1;
                 else
