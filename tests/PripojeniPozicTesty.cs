@@ -22,11 +22,10 @@ namespace Testy
 
             Spust("PripojeniPozicSNP", "PripojeniPozicSNP.Program", ZapisParametry());
 
-            string zacatek = "[Header]\nGSGT Version\t2.0.4\nContent\t\t{0}\n[Data]\n";
-            Assert.Equal(string.Format(zacatek, "ChipB.bpm") + "SNP Name\tSample ID\tAllele1 - AB\tAllele2 - AB\tChr\tPosition\n" +
-                "s1\tY1\tA\tB\t1\t100\ns2\tY1\tB\tB\t2\t50\ns9\tY1\tA\tA\t0\t0\n", Precti("vystup", "bez_pozic.txt"));
-            Assert.Equal(string.Format(zacatek, "ChipA.bpm") + "SNP Name\tSample ID\tAllele1 - AB\tAllele2 - AB\tChr\tPosition\n" +
-                "s2\tZ1\tA\tB\t2\t50\n", Precti("vystup", "s_pozicemi.txt"));
+            const string hlavicka = "SNP Name\tSample ID\tAllele1 - AB\tAllele2 - AB\tChr\tPosition";
+            Assert.Equal(Genotyp("ChipB.bpm", hlavicka, "s1\tY1\tA\tB\t1\t100", "s2\tY1\tB\tB\t2\t50", "s9\tY1\tA\tA\t0\t0"),
+                Precti("vystup", "bez_pozic.txt"));
+            Assert.Equal(Genotyp("ChipA.bpm", hlavicka, "s2\tZ1\tA\tB\t2\t50"), Precti("vystup", "s_pozicemi.txt"));
         }
 
         [Fact]

@@ -38,7 +38,10 @@ namespace Testy
         /// A genotype file as Illumina writes it; radky are the tab-separated table after [Data].
         /// </summary>
         protected string ZapisGenotyp(string soubor, string cip, string hlavicka, params string[] radky)
-            => Zapis(soubor, $"[Header]\nGSGT Version\t2.0.4\nContent\t\t{cip}\n[Data]\n{hlavicka}\n{string.Join("\n", radky)}\n");
+            => Zapis(soubor, Genotyp(cip, hlavicka, radky));
+
+        protected static string Genotyp(string cip, string hlavicka, params string[] radky)
+            => $"[Header]\nGSGT Version\t2.0.4\nContent\t\t{cip}\n[Data]\n{hlavicka}\n{string.Join("\n", radky)}\n";
 
         /// <summary>
         /// Starts a program's Main as a user would, with an empty standard input for its final
