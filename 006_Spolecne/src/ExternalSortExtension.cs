@@ -11,7 +11,7 @@ namespace Spolecne
 	{
 		/// <summary>
 		///     External sorting extension for linq expression.
-		///     Example: TSource = {20,19,18,17,...,1} splited by //maxElementMemory = 10) =&lt
+		///     Example: TSource = {20,19,18,17,...,1} split by maxElementsInMemory = 10 =&gt;
 		///     {
 		///     {10,9,8,7,6,5,4,3,2,1},
 		///     {20,19,18,17,16,15,14,13,12,11},
@@ -50,7 +50,7 @@ namespace Spolecne
 			Comparer<KeyValuePair<SegmentFileHelper, TSource>> comparer = Comparer<KeyValuePair<SegmentFileHelper, TSource>>.Create((x, y) =>
 				bufferedCriteriaSelectors.Select(selector => Comparer<TKey>.Default.Compare(selector(x.Value), selector(y.Value))).FirstOrDefault(subResult => subResult != 0));
 
-			Func<SegmentFileHelper, KeyValuePair<SegmentFileHelper, TSource>> FileToMMAndValue = segmentFile =>
+			Func<SegmentFileHelper, KeyValuePair<SegmentFileHelper, TSource>> SegmentFileToKeyValue = segmentFile =>
 				new KeyValuePair<SegmentFileHelper, TSource>(segmentFile, fromStringConverter(segmentFile.Enumerator.Current));
 
 			var segments = new List<SegmentFileHelper>();
@@ -59,13 +59,13 @@ namespace Spolecne
 			// segmentu projdu všechny jeho buňky a podle nich provedu setřídění, () => to je klíč
 			foreach (var segment in source.Batch(maxElementsInMemory))
 			{
-				var sortedSegment = segment.ToList();
+				var bufferedSegment = segment.ToList();
 				
 				// When the first batch is shorter than the limit the whole input fits in memory,
 				// so it is sorted directly and no temp files are made. Empty input yields nothing.
-				if (firstSegment && sortedSegment.Count < maxElementsInMemory)
+				if (firstSegment && bufferedSegment.Count < maxElementsInMemory)
 				{
-					foreach (TSource data in OrderBy(sortedSegment, bufferedCriteriaSelectors))
+					foreach (TSource data in OrderBy(bufferedSegment, bufferedCriteriaSelectors))
 					{
 						yield return data;
 					}
@@ -73,7 +73,7 @@ namespace Spolecne
 				}
 				// Every full batch is sorted in memory and written to its own temp file, one line
 				// per item, using toStringConverter.
-				segments.Add(SegmentFileHelper.Create(sortedSegment, bufferedCriteriaSelectors, toStringConverter));
+				segments.Add(SegmentFileHelper.Create(bufferedSegment, bufferedCriteriaSelectors, toStringConverter));
 				firstSegment = false;
 			}
 
@@ -86,7 +86,7 @@ namespace Spolecne
 					// Each segment file holds at least one line because batches are never empty, so
 					// this first MoveNext is not checked.
 					segment.Enumerator.MoveNext();
-					sortedHeap.Add(FileToMMAndValue.Invoke(segment));
+					sortedHeap.Add(SegmentFileToKeyValue(segment));
 				}
 			
 				while (sortedHeap.Any())
@@ -99,7 +99,7 @@ namespace Spolecne
 					SegmentFileHelper segment = keyValue.Key;
 					if (segment.Enumerator.MoveNext())
 					{
-						sortedHeap.Add(FileToMMAndValue.Invoke(segment));
+						sortedHeap.Add(SegmentFileToKeyValue(segment));
 					}
 					else
 					{

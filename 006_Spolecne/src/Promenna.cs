@@ -16,13 +16,13 @@ namespace Spolecne
 		{
 			// The last field is a string with one digit per SNP. A character is taken only when
 			// its position is in indexySNP.
-			string ab = radek.Last();
-			for (int i = 0; i < ab.Length; i++)
+			string call = radek.Last();
+			for (int i = 0; i < call.Length; i++)
 			{
 				if (indexySNP.Contains(i))
 				{
 					// GetNumericValue gives -1 for a non-digit, and that -1 is then stored.
-					int hodnota = (int)char.GetNumericValue(ab[i]);
+					int hodnota = (int)char.GetNumericValue(call[i]);
 					Hodnoty.Add(hodnota);
 				}
 			}

@@ -169,16 +169,16 @@ namespace Spolecne
 			// A missing column gives index -1, which fails when rows are indexed.
 			int[] indexySloupcu = sloupce.Select(IndexSloupce).ToArray();
 
-			IOrderedEnumerable<string[]> serazenyoData =
+			IOrderedEnumerable<string[]> serazenaData =
 				Hodnoty.OrderBy(radek => radek[indexySloupcu[0]]);
 			foreach (int index in indexySloupcu.Skip(1))
 			{
 				// The loop variable is copied into each lambda, so every ThenBy keeps its own
 				// column.
-				serazenyoData = serazenyoData.ThenBy(radek => radek[index]);
+				serazenaData = serazenaData.ThenBy(radek => radek[index]);
 			}
 
-			return new Tabulka(Hlavicka, serazenyoData.ToArray());
+			return new Tabulka(Hlavicka, serazenaData.ToArray());
 		}
 
 		/// <summary>
@@ -189,14 +189,14 @@ namespace Spolecne
 		{
 			int[] indexySloupcu = sloupce.Select(IndexSloupce).ToArray();
 
-			IOrderedEnumerable<string[]> serazenyoData =
+			IOrderedEnumerable<string[]> serazenaData =
 				Hodnoty.OrderBy(radek => int.Parse(radek[indexySloupcu[0]]));
 			foreach (int index in indexySloupcu.Skip(1))
 			{
-				serazenyoData = serazenyoData.ThenBy(radek => int.Parse(radek[index]));
+				serazenaData = serazenaData.ThenBy(radek => int.Parse(radek[index]));
 			}
 
-			return new Tabulka(Hlavicka, serazenyoData.ToArray());
+			return new Tabulka(Hlavicka, serazenaData.ToArray());
 		}
 
 		public int IndexSloupce(string nazevSloupce)

@@ -30,14 +30,14 @@ namespace Spolecne
 
         private double VypoctiKovarianci()
         {
-            var x = 0.0;
+            var soucetSoucinu = 0.0;
             for (var index = 0; index < PocetSNP; index++)
             {
-                x += (X.Hodnoty[index] - X.Prumer) * (Y.Hodnoty[index] - Y.Prumer);
+                soucetSoucinu += (X.Hodnoty[index] - X.Prumer) * (Y.Hodnoty[index] - Y.Prumer);
             }
 
             // Sample covariance divides by n minus 1, so a single value divides by zero.
-            return x / (PocetSNP - 1);
+            return soucetSoucinu / (PocetSNP - 1);
         }
 
         private double VypoctiKorelaci()
@@ -49,8 +49,8 @@ namespace Spolecne
         {
             // Counts positions where both variables hold exactly the same value, e.g. 3 equal out
             // of 4 gives 0.75.
-            var neliseMajicihHodnotu = X.Hodnoty.Zip(Y.Hodnoty).Count(p => p.Item1 == p.Item2);
-            return neliseMajicihHodnotu / (double) PocetSNP;
+            var pocetShodnychHodnot = X.Hodnoty.Zip(Y.Hodnoty).Count(p => p.Item1 == p.Item2);
+            return pocetShodnychHodnot / (double) PocetSNP;
         }
     }
 }
