@@ -79,10 +79,10 @@ namespace SIMPUT
             for (int i = 0; i < indexyPromazanychSnp.Length; i++)
             {
 
-                int[] indexySnPKeSmazani = ZiskejJednySnpKeSmazani(puvodniGenotyp, celkovySeznamSnp, vyberNahodnychPrvku, souborSnpKeSmazani, procentaSnpKeSmazani?[i]);
-                indexyPromazanychSnp[i] = new HashSet<int>(indexySnPKeSmazani);
+                int[] indexySnpKeSmazani = ZiskejJednySnpKeSmazani(puvodniGenotyp, celkovySeznamSnp, vyberNahodnychPrvku, souborSnpKeSmazani, procentaSnpKeSmazani?[i]);
+                indexyPromazanychSnp[i] = new HashSet<int>(indexySnpKeSmazani);
 
-                string[] serazeneIndexySnpSmazanych = indexySnPKeSmazani
+                string[] serazeneIndexySnpSmazanych = indexySnpKeSmazani
                     .OrderBy(prvek => prvek)
                     .Select(prvek => $"{prvek}")
                     .ToArray();
@@ -223,7 +223,7 @@ namespace SIMPUT
         {
 
             // The row is copied so the original table stays untouched for later pairings.
-            string[] upraveny = radek.Select(prvek => prvek).ToArray();
+            string[] upraveny = radek.ToArray();
 
             if (imputujMezicipove)
             {

@@ -64,8 +64,6 @@ namespace SIMPUT
 
             ConsoleUtils.ZapisRadek("Spoustim nahodne promazavani.");
 
-            // Unlike the SNP file, the reference file path is passed on below regardless of the
-            // variant.
             string souborReferencniPopulace = parametry.VariantaVyberuReferencniPopulace == VariantaVyberuReferencniPopulace.ZeSouboru
                 ? parametry.SouborReferencniPopulace
                 : null;
@@ -92,7 +90,7 @@ namespace SIMPUT
                 SablonaCestyIndexRef,
                 SablonaCestyIndexSNP,
                 SablonaCestyGenotypu,
-                parametry.SouborReferencniPopulace,
+                souborReferencniPopulace,
                 procentaReferencniPopulace,
                 poctyReferencnichZvirat,
                 souborSnpKeSmazani,
@@ -130,7 +128,7 @@ namespace SIMPUT
                 ConsoleUtils.ZapisRadek("Vypocet korelace");
                 // Name parts are genotyp, reference part, SNP part, split on "_"; any other
                 // underscore in the name would shift them.
-                string[] casti = Path.GetFileNameWithoutExtension(Path.GetFileName(souborPromazanehoGenotypu)).Split(oddelovacSouboruGenotypu);
+                string[] casti = Path.GetFileNameWithoutExtension(souborPromazanehoGenotypu).Split(oddelovacSouboruGenotypu);
                 string castRefIndexu = casti[1];
                 string castSnpIndexu = casti[2];
 

@@ -85,7 +85,7 @@ namespace SIMPUT
             }
         }
 
-        private void VypocitejKorelaceSouboru(IEnumerable<(string[] radkyNereferencnichJedincu, string[] imp)> radkyNereferencnichJedincu)
+        private void VypocitejKorelaceSouboru(IEnumerable<(string[] radekPuvodni, string[] radekImputovany)> radkyNereferencnichJedincu)
         {
 
             Promenna puvodniRadky = new Promenna();
@@ -109,7 +109,7 @@ namespace SIMPUT
 
         }
 
-        private void VypocitejKorelaceJedincu(IEnumerable<(string[] radkyNereferencnichJedincu, string[] imp)> radkyNereferencnichJedincu)
+        private void VypocitejKorelaceJedincu(IEnumerable<(string[] radekPuvodni, string[] radekImputovany)> radkyNereferencnichJedincu)
         {
 
             List<string> korelace = new List<string>();
