@@ -55,8 +55,7 @@ namespace ZpetnyPrevod
             var newColumns = Enumerable.Range(0, columnWidths.Length)
                 .Select(i => parts[i].PadRight(columnWidths[i]))
                 .Append(parts[columnWidths.Length]);
-            string result = string.Join("", newColumns);
-            return result;
+            return string.Join("", newColumns);
         }
     }
 }
