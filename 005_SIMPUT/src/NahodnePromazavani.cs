@@ -38,8 +38,14 @@ namespace SIMPUT
 
             VyberNahodnychPrvku vyberNahodnychPrvku = new VyberNahodnychPrvku(seed);
 
+            // Counts win over percentages given beside them, for the sets and the file names alike.
+            if (poctyReferencnichZvirat != null)
+            {
+                procentaReferencniPopulace = null;
+            }
+
             // With no percentages or counts there is a single reference set, read from the file.
-            HashSet<int>[] indexyReferencnichZvirat = new HashSet<int>[poctyReferencnichZvirat?.Length ?? procentaReferencniPopulace?.Length ?? 1];
+            HashSet<int>[] indexyReferencnichZvirat = new HashSet<int>[procentaReferencniPopulace?.Length ?? poctyReferencnichZvirat?.Length ?? 1];
             // When no percentages are given, one SNP set is built, either from the file or from
             // the whole-group list.
             HashSet<int>[] indexyPromazanychSnp = new HashSet<int>[procentaSnpKeSmazani?.Length ?? 1];
@@ -51,7 +57,7 @@ namespace SIMPUT
 
                 // Random sets are drawn anew on each call, so repeated runs differ unless a seed
                 // is passed.
-                int[] indexyReference = ZiskejReferencniSkupinu(puvodniGenotyp, vyberNahodnychPrvku, souborReferencniPopulace, poctyReferencnichZvirat == null ? procentaReferencniPopulace?[i] : null, poctyReferencnichZvirat?[i]);
+                int[] indexyReference = ZiskejReferencniSkupinu(puvodniGenotyp, vyberNahodnychPrvku, souborReferencniPopulace, procentaReferencniPopulace?[i], poctyReferencnichZvirat?[i]);
                 indexyReferencnichZvirat[i] = new HashSet<int>(indexyReference);
 
                 string[] indexyZvirat = indexyReference
@@ -64,7 +70,7 @@ namespace SIMPUT
                 File.WriteAllLines(
                     String.Format(
                         sablonaCestyIndexRef,
-                        ZiskejCastCesty(poctyReferencnichZvirat ?? procentaReferencniPopulace, i)),
+                        ZiskejCastCesty(procentaReferencniPopulace ?? poctyReferencnichZvirat, i)),
                     indexyZvirat);
 
             }
@@ -106,7 +112,7 @@ namespace SIMPUT
 
                     string upravenaCesta = String.Format(
                         sablonaCestyGenotypu,
-                        ZiskejCastCesty(poctyReferencnichZvirat ?? procentaReferencniPopulace, i),
+                        ZiskejCastCesty(procentaReferencniPopulace ?? poctyReferencnichZvirat, i),
                         ZiskejCastCesty(procentaSnpKeSmazani, j));
 
                     upravenyGenotyp.ZapisDoSouboru(upravenaCesta);
